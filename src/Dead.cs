@@ -28,14 +28,14 @@ public class Dead : MonoBehaviour
         // The best score lives under "score", starting at 0, and changes only when the current
         // score beats it.
         int score = PlayerPrefs.GetInt("score", 0);
-        if (score < R.current_score)
+        if (score < geometric.roundNum)
         {
-            score = R.current_score;
+            score = geometric.roundNum;
         }
         PlayerPrefs.SetInt("score", score);
         currentscore.SetActive(true);
         bestscore.SetActive(true);
-        currentscore_value.text = string.Empty + R.current_score;
+        currentscore_value.text = string.Empty + geometric.roundNum;
         bestscore_value.text = string.Empty + score;
         // The man goes back to the start point before being hidden, so the next run begins there.
         man.transform.position = new Vector3(0, 1.13f, 0);

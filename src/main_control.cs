@@ -146,7 +146,7 @@ public class main_control : MonoBehaviour
 
 				int flag = PlayerPrefs.GetInt("soundeffect",1);
 				if(flag == 1){
-					AudioSource.PlayClipAtPoint(ThirdManager.instance.sound_effect, transform.position);
+					AudioSource.PlayClipAtPoint(ThirdManager.instance.sound_effect, transform.position, R.sound_vol);
 				}
 
 			}

@@ -28,7 +28,7 @@ public class menuBtn : MonoBehaviour {
 		init ();
 	}
 
-	void Enable(){
+	void OnEnable(){
 		init ();
 	}
 

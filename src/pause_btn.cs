@@ -69,6 +69,6 @@ public class pause_btn : MonoBehaviour {
 
 	void changeLabel(){
 		coinCount.text = string.Empty + R.coin;
-		roundNum.text = string.Empty + circle.round;
+		roundNum.text = string.Empty + geometric.roundNum;
 	}
 }
