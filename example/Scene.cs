@@ -34,15 +34,7 @@ public class Scene
 
 	public Scene(string dataFolder)
 	{
-		// The game keeps its state in statics: each scene starts them as a newly opened game does.
 		Application.persistentDataPath = Directory.CreateDirectory(dataFolder).FullName;
-		Application.quit = false;
-		GameObject.all.Clear();
-		MonoBehaviour.routines.Clear();
-		Time.timeScale = 1;
-		MobileNativeRateUs.shown = null;
-		geometric.is_damage = false;
-		typeof(R).TypeInitializer.Invoke(null, null);
 
 		var third = Make<ThirdManager>("ThirdManager");
 		third.sound_effect = new AudioClip { name = "hit" };

@@ -242,6 +242,7 @@ namespace UnityEngine
 					}
 					b.Call("Update");
 				}
+			// WaitForSeconds counts game time, within float rounding.
 			foreach (var r in routines.ToArray())
 				if (!r.endOfFrame && routines.Contains(r) && (r.wait -= Time.deltaTime) < 0.0001f)
 					r.Step();
