@@ -135,13 +135,14 @@ public class Scene
 	public void Frames(int count)
 	{
 		var man = objects["man"];
+		var animator = man.GetComponent<Animator>();
 		for (int i = 0; i < count && !Application.quit; i++)
 		{
 			MonoBehaviour.PlayFrame();
 			// The death clip calls OnDead at its end.
-			if (man.GetComponent<Animator>().trigger == "tri_death")
+			if (animator.trigger == "tri_death")
 			{
-				man.GetComponent<Animator>().trigger = null;
+				animator.trigger = null;
 				man.SendMessage("OnDead");
 			}
 		}
