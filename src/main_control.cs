@@ -34,6 +34,7 @@ public class main_control : MonoBehaviour
 	int  first_delay_count;
 	float distance;
 	int skiped;   //for not skept twice
+	bool started;
 	
 	void init()
 	{
@@ -63,7 +64,9 @@ public class main_control : MonoBehaviour
 	}
 
 	void OnEnable(){
-		init ();
+		// The first enable leaves init to Start, so only one coin coroutine runs.
+		if (started)
+			init ();
 	}
 
 	void start_first()
@@ -99,6 +102,7 @@ public class main_control : MonoBehaviour
 		flag1 = false;
 	}
 	void Start () {
+		started = true;
 		init ();
 	}
 	

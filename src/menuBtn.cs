@@ -21,15 +21,19 @@ public class menuBtn : MonoBehaviour {
 	public UI2DSprite musicBtn;
 	public Sprite[] music;
 	public GameObject musicSetting;
+	bool started;
 
 	// Use this for initialization
 	void Start () {
 	
+		started = true;
 		init ();
 	}
 
 	void OnEnable(){
-		init ();
+		// The first enable leaves init to Start, so the dialog opens once.
+		if (started)
+			init ();
 	}
 
 	void init(){

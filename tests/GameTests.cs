@@ -64,7 +64,8 @@ public class GameTests
 		PlayerPrefs.SetInt("sessioncount", 10);
 		Reopen();
 		Assert.Equal("No More Sessions", MobileNativeRateUs.shown.title);
-		MobileNativeRateUs.shown = null;
+		Run("yes");
+		Assert.Null(MobileNativeRateUs.shown);
 		Run("click menu OnPlay");
 		Assert.Equal(("$1.99 for Unlimited Session", "No, Wait 12 minutes", "Yes"), (MobileNativeRateUs.shown.yes, MobileNativeRateUs.shown.no, MobileNativeRateUs.shown.later));
 		Assert.True(On("menu") && !On("wheel"));
@@ -75,6 +76,7 @@ public class GameTests
 	{
 		Run("click menu OnPlay");
 		Assert.True(On("man") && On("wheel") && On("clouds") && On("hud") && !On("menu"));
+		Assert.Single(MonoBehaviour.routines, r => r.owner is main_control);
 		Run("frames 400");
 		Assert.Contains(Riders("ball").Concat(Riders("shape")), g => g.transform.position.y > 0);
 		Assert.NotEmpty(Riders("coin"));
@@ -92,7 +94,7 @@ public class GameTests
 	[Fact]
 	public void AHitEndsTheRunSpendsASessionAndShowsTheScores()
 	{
-		Run("click menu OnPlay", "frames 400");
+		Run("click menu OnPlay", "frames 500");
 		var ball = Riders("ball")[0];
 		Run("touch ball");
 		Assert.False(ball.GetComponent<CircleCollider2D>().enabled);
@@ -214,7 +216,7 @@ public class GameTests
 		Assert.Equal("10", Text("session"));
 		PlayerPrefs.SetInt("sessioncount", 9);
 		MobileNativeRateUs.shown = null;
-		Run("click menu OnPlay", "frames 400");
+		Run("click menu OnPlay", "frames 500");
 		PlayerPrefs.SetInt("sessioncount", 12);
 		Run("touch ball");
 		Assert.Equal(10, PlayerPrefs.GetInt("sessioncount"));
