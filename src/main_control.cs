@@ -80,14 +80,14 @@ public class main_control : MonoBehaviour
 			if(rnd > 0.45f && rnd < 0.48f && skiped > 2){
 				skiped = 0;
 			}else{
-				array1 = (GameObject)Object.Instantiate(shape[Random.Range(0,shape.Length)]);
+				array1 = Object.Instantiate(shape[Random.Range(0,shape.Length)]);
 				array1.transform.position = startpoint;
 				array1.transform.parent = this.circle.transform;
 				skiped++;
 			}
 		}
 		else{
-			array1 = (GameObject)Object.Instantiate(ball);
+			array1 = Object.Instantiate(ball);
 			array1.transform.parent = this.circle.transform;
 			skiped++;
 		}
@@ -186,7 +186,7 @@ public class main_control : MonoBehaviour
 			yield return new WaitForSeconds(0.2f);
 			var rnd = Random.value;
 			if (rnd > 0.4f && rnd < 0.48f) {
-				GameObject temp = (GameObject)GameObject.Instantiate (coin_ori);
+				GameObject temp = GameObject.Instantiate (coin_ori);
 				temp.transform.position = new Vector3 (temp.transform.position.x, Random.Range (-4.8f, -5f), 0);
 				temp.transform.parent = circle.transform;
 			}
