@@ -17,7 +17,7 @@ public class main_control : MonoBehaviour
 
 	public static Vector3 startpoint;
 	
-	private GameObject array1;
+	private GameObject obstacle;
 	private GameObject array2;
 	
 	public bool flag1;
@@ -80,15 +80,15 @@ public class main_control : MonoBehaviour
 			if(rnd > 0.45f && rnd < 0.48f && skiped > 2){
 				skiped = 0;
 			}else{
-				array1 = Object.Instantiate(shape[Random.Range(0,shape.Length)]);
-				array1.transform.position = startpoint;
-				array1.transform.parent = this.circle.transform;
+				obstacle = Object.Instantiate(shape[Random.Range(0,shape.Length)]);
+				obstacle.transform.position = startpoint;
+				obstacle.transform.parent = this.circle.transform;
 				skiped++;
 			}
 		}
 		else{
-			array1 = Object.Instantiate(ball);
-			array1.transform.parent = this.circle.transform;
+			obstacle = Object.Instantiate(ball);
+			obstacle.transform.parent = this.circle.transform;
 			skiped++;
 		}
 
@@ -98,7 +98,7 @@ public class main_control : MonoBehaviour
 	
 	void destroy_first()
 	{
-		Destroy(array1);
+		Destroy(obstacle);
 		flag1 = false;
 	}
 	void Start () {
@@ -186,9 +186,9 @@ public class main_control : MonoBehaviour
 			yield return new WaitForSeconds(0.2f);
 			var rnd = Random.value;
 			if (rnd > 0.4f && rnd < 0.48f) {
-				GameObject temp = GameObject.Instantiate (coin_ori);
-				temp.transform.position = new Vector3 (temp.transform.position.x, Random.Range (-4.8f, -5f), 0);
-				temp.transform.parent = circle.transform;
+				GameObject coin = GameObject.Instantiate (coin_ori);
+				coin.transform.position = new Vector3 (coin.transform.position.x, Random.Range (-4.8f, -5f), 0);
+				coin.transform.parent = circle.transform;
 			}
 		}
 	}
