@@ -15,7 +15,7 @@ public class Ball : MonoBehaviour
 
     void Update()
     {
-        speed = 0.12f * 1;
+        speed = 0.12f;
         if (!pause_btn.is_pause )
         {
             // Turns about the wheel centre by 0.12 degrees per frame, so orbit speed depends on

@@ -148,8 +148,7 @@ public class main_control : MonoBehaviour
 				}
 				PlayerPrefs.SetInt("sessioncount",count+1);
 
-				int flag = PlayerPrefs.GetInt("soundeffect",1);
-				if(flag == 1){
+				if(PlayerPrefs.GetInt("soundeffect",1) == 1){
 					AudioSource.PlayClipAtPoint(ThirdManager.instance.sound_effect, transform.position, R.sound_vol);
 				}
 
