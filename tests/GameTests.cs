@@ -44,7 +44,7 @@ public class GameTests
 
 	GameObject[] Riders(string name) => scene.objects["wheel"].transform.children.Select(t => t.gameObject).Where(g => g.name == name).ToArray();
 
-	// Jobs
+	// What the player does
 
 	[Fact]
 	public void OpeningLoadsTheSavedGameAndHidesTheScores()
@@ -206,7 +206,7 @@ public class GameTests
 		Assert.Equal(before, main_control.game_start);
 	}
 
-	// Rules the jobs rest on
+	// Rules the game rests on
 
 	[Fact]
 	public void SessionCountIsClampedToMaxSession()
